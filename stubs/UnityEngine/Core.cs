@@ -167,8 +167,7 @@ namespace UnityEngine
 		/// <summary>Empties the scene and the frame state, as a level load does.</summary>
 		public static void ClearScene()
 		{
-			foreach (var g in objects) g.destroyed = true;
-			objects.Clear();
+			foreach (var g in objects.ToList()) Remove(g);
 			destroyQueue.Clear();
 			coroutines.Clear();
 			Drawn.Clear();
@@ -260,6 +259,7 @@ namespace UnityEngine
 			var g = (GameObject)o;
 			g.transform.parent = null;
 			foreach (var child in g.transform.children.ToList()) Remove(child.gameObject);
+			foreach (var part in g.components) part.destroyed = true;
 			g.destroyed = true;
 			objects.Remove(g);
 		}

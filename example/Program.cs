@@ -33,7 +33,12 @@ public static class Host
 		switch (w[0])
 		{
 			case "wait":
-				Seconds(F(w[1]));
+				// Played in real time, as a device would, so web requests can answer meanwhile.
+				for (int i = (int)Math.Round(F(w[1]) * 60); i > 0; i--)
+				{
+					Frames(1);
+					System.Threading.Thread.Sleep(16);
+				}
 				var screen = string.Join("\n", Engine.Drawn.Select(t => "  [" + t.Replace("\n", " ") + "]"));
 				if (screen != lastScreen) Console.WriteLine("screen:\n" + screen);
 				lastScreen = screen;

@@ -28,7 +28,7 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 		public Vector2 mainTextureScale
 		{
-			get => scales.TryGetValue("_MainTex", out var v) ? v : Vector2.one;
+			get => scales.TryGetValue("_MainTex", out var v) ? v : new Vector2(1, 1);
 			set => SetTextureScale("_MainTex", value);
 		}
 		public Vector2 GetTextureOffset(string property) => offsets.TryGetValue(property, out var v) ? v : Vector2.zero;

@@ -46,8 +46,8 @@ static class Play
 		return piece;
 	}
 
-	public static void Near(Vector3 expected, Vector3 actual, int precision = 3)
+	public static void Near(Vector3 expected, Vector3 actual)
 	{
-		for (int i = 0; i < 3; i++) Assert.Equal(expected[i], actual[i], precision);
+		for (int i = 0; i < 3; i++) Assert.Equal(expected[i], actual[i], 3);
 	}
 }

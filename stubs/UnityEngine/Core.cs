@@ -308,7 +308,7 @@ namespace UnityEngine
 			bool own = from.GetType().Assembly == typeof(Engine).Assembly;
 			for (var t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Behaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || own) && !(from is Transform && f.Name == "children") && !f.Name.Contains("parent"))
+					if ((f.IsPublic || own) && !(from is Transform && (f.Name == "children" || f.Name == "parentTransform")))
 						f.SetValue(to, f.GetValue(from) is Array a ? a.Clone() : f.GetValue(from));
 		}
 	}

@@ -47,7 +47,7 @@ public class CoinShooter : MonoBehaviour {
 			// Spawn only while there are coins not yet in stock.
 			if(myStatus.coinCount-myStatus.stockCoinCount>0){
 				//0.3秒間隔で出現させる
-				if(Time.time - interval>0.3f && myStatus.stockCoinCount-coinStockList.Count >= coinStockList.Count){
+				if(Time.time - interval>0.3f && myStatus.stockCoinCount >= coinStockList.Count){
 					interval = Time.time;
 					Transform clone;
 					// New pieces start at startPoint[2], kinematic with no collider, so they can

@@ -30,8 +30,7 @@ public class MyStatus : MonoBehaviour
 	/// </summary>
 	public float coinAddInterval = 10.0f;
 	/// <summary>
-	/// Coin count added while away or by timer; not read in the shown code, which calls addCoin
-	/// directly.
+	/// Coins made into pieces that wait in the flick shooter's stock, not yet thrown.
 	/// </summary>
 	public int stockCoinCount;
 	/// <summary>

@@ -26,10 +26,12 @@ public class ThrowingTests
 		var status = Play.Game();
 		var shooter = Play.Get<CoinShooter>();
 		Play.OpenCurtain();
+		Host.Seconds(0.5f);
 		var piece = Play.Find("Sushi(Clone)");
 		Assert.Equal(shooter.startPoint[0].position, piece.transform.position);
 		Assert.False(piece.collider.enabled);
 		Assert.True(piece.rigidbody.isKinematic);
+		Assert.Equal(3, status.stockCoinCount);
 
 		Flick(100, 100);
 		Play.Near(Direction(75) * (shooter.coinForce * Time.fixedDeltaTime), piece.rigidbody.velocity);
@@ -37,13 +39,13 @@ public class ThrowingTests
 		Assert.False(piece.rigidbody.isKinematic);
 		Assert.Equal((199, 1, 1), (status.coinCount, status.shootCount, shooter.audio.timesPlayed));
 
-		// The next piece appears at the last start point and slides a unit a frame to the first.
+		// The pieces behind move up a place, a unit a frame, and a new one fills the last start point.
 		Host.Frames(1);
 		var next = Play.Find("Sushi(Clone)");
-		Assert.Equal(shooter.startPoint[2].position, next.transform.position);
-		Host.Frames(1);
-		Assert.Equal(shooter.startPoint[2].position.z + 1, next.transform.position.z);
+		Assert.Equal(shooter.startPoint[1].position.z + 1, next.transform.position.z);
 		Host.Seconds(0.2f);
+		Assert.Equal(shooter.startPoint[0].position, next.transform.position);
+		Assert.Equal(3, status.stockCoinCount);
 
 		// Right-handed: a 135° swipe leaves at 105°; a flat swipe is clamped to 150°.
 		shooter.isLeft = false;

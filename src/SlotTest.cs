@@ -181,7 +181,7 @@ public class SlotTest : MonoBehaviour {
 		if(isAccel || isReduce)
 		{
 			//現在の経過Cell数と、
-			if(slipCount == slipCell)
+			if(slipCount == slipCell - 1)
 			{
 				//遷移予定のCell数が同じであれば
 				frame++;

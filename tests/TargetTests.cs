@@ -148,9 +148,9 @@ public class TargetTests
 		Host.Seconds(2);
 		Assert.Equal(rest, gong.transform.position);
 		Assert.Equal(SlotTest.SlotState.Stop, state.GetValue(slot));
-		// The reel rests on a whole cell: one for each stop number.
+		// The reel rests on the cell it was aimed at, (14 - stop number) / 16 of a turn.
 		float offset = slot.renderer.material.mainTextureOffset.y * 16;
 		Assert.Equal(System.Math.Round(offset), offset, 3);
-		Assert.Equal(slot.getStopNo(), 15 - (float)System.Math.Round(offset) % 16);
+		Assert.Equal(slot.getStopNo(), (30 - (float)System.Math.Round(offset) % 16) % 16);
 	}
 }

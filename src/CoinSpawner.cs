@@ -27,8 +27,9 @@ public class CoinSpawner : MonoBehaviour {
 		// Nothing fires with no coins left or while paused.
 		if(myStatus.coinCount<=0||Time.timeScale==0){return;}
 		
-		// A mouse release fires a fixed shot from the left and skips touches for that frame.
-		if(Input.GetMouseButtonUp(0)){
+		// A mouse release fires a fixed shot from the left; with touches, whose release the engine
+		// also reports as a mouse release, the touch branch fires instead.
+		if(Input.touchCount==0 && Input.GetMouseButtonUp(0)){
 			myStatus.coinCount -= 1;
 			Transform sushi;
 			sushi = Instantiate( coin, coinStartPosL, Quaternion.AngleAxis(90, Vector3.left) ) as Transform;

@@ -49,7 +49,8 @@ namespace UnityEngine
 		{
 			frameTouches = queuedTouches.ToArray();
 			frameKeys = queuedKeys.ToArray();
-			mouseUp = queuedMouseUp;
+			// As on a touch device, the first finger's release is also a mouse release.
+			mouseUp = queuedMouseUp || frameTouches.Any(t => t.fingerId == 0 && t.phase == TouchPhase.Ended);
 			Clear(queued: true);
 		}
 

@@ -50,9 +50,9 @@ public class BossStatus : MonoBehaviour {
 		if(isLive){
 			//体力変更
 			int i = (maxHp-nowHp)/subBonus;
-			// i is the number of pieces broken off, one per subBonus damage; below 19 caps it at
-			// the 18 meats entries.
-			if(prevDamageCount != i && i<19){
+			// i is the number of pieces broken off, one per subBonus damage; each one not yet
+			// swapped is swapped, up to the 18 meats entries.
+			while(prevDamageCount != i && prevDamageCount<18){
 				// Child names count from 1 and meats from 0, so child N is swapped for meats[N-1]
 				// at the same pose.
 				string s = "BossPiecePrefab" + (prevDamageCount+1);
@@ -62,7 +62,7 @@ public class BossStatus : MonoBehaviour {
 				Quaternion rot = childObject.transform.rotation;
 				Destroy(childObject);
 				Instantiate(meats[prevDamageCount], pos, rot);
-				prevDamageCount = i;
+				prevDamageCount++;
 			}
 			
 			//体力0であれば、成功

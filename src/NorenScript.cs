@@ -95,6 +95,10 @@ public class NorenScript : MonoBehaviour
 				}
 				if( touch.phase == TouchPhase.Ended)
 				{
+					if(centerX < touch.position.x)
+						cloth_r.externalAcceleration = Vector3.zero;
+					else
+						cloth_l.externalAcceleration = Vector3.zero;
 				}
 			}
 		}

@@ -138,12 +138,12 @@ public class SlotTest : MonoBehaviour {
 				//停止位置の調整開始
 				case ADJUST:
 					isAdjust = true;
-					int sao = (int)renderer.material.GetTextureOffset("_MainTex").y;
+					int turns = (int)renderer.material.GetTextureOffset("_MainTex").y;
 					// Converts the chosen cell into a texture offset fraction and subtracts the
 					// distance the slow-down will still travel, so the reel comes to rest on
 					// endNo.
-					float xsao = (totalCells-2-endNo)/totalCells;
-					targetPosY = sao+1+(xsao - reduceCell/totalCells);
+					float restOffset = (totalCells-2-endNo)/totalCells;
+					targetPosY = turns+1+(restOffset - reduceCell/totalCells);
 					frame++;
 				break;
 				

@@ -12,7 +12,7 @@ public class CoinShooter : MonoBehaviour {
 	private List<Transform> coinStockList = new List<Transform>();//マグロ
 	private int touchID = -1;
 
-	private float interval = 0.0f;
+	private float lastSpawnTime = 0.0f;
 
 	//挙動設定(インスペ変数化)
 	public bool isLeft = true;//MAGURO DRAGON:左打ち／右打ち
@@ -47,8 +47,8 @@ public class CoinShooter : MonoBehaviour {
 			// Spawn only while there are coins not yet in stock.
 			if(myStatus.coinCount-myStatus.stockCoinCount>0){
 				//0.3秒間隔で出現させる
-				if(Time.time - interval>0.3f && myStatus.stockCoinCount >= coinStockList.Count){
-					interval = Time.time;
+				if(Time.time - lastSpawnTime>0.3f && myStatus.stockCoinCount >= coinStockList.Count){
+					lastSpawnTime = Time.time;
 					Transform clone;
 					// New pieces start at startPoint[2], kinematic with no collider, so they can
 					// slide along the stock without hitting anything before they are fired.

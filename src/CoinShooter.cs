@@ -49,10 +49,9 @@ public class CoinShooter : MonoBehaviour {
 				//0.3秒間隔で出現させる
 				if(Time.time - lastSpawnTime>0.3f && myStatus.stockCoinCount >= coinStockList.Count){
 					lastSpawnTime = Time.time;
-					Transform clone;
 					// New pieces start at startPoint[2], kinematic with no collider, so they can
 					// slide along the stock without hitting anything before they are fired.
-					clone = Instantiate( coin, startPoint[2].position, Quaternion.AngleAxis(90, Vector3.left) ) as Transform;
+					Transform clone = Instantiate( coin, startPoint[2].position, Quaternion.AngleAxis(90, Vector3.left) ) as Transform;
 					clone.collider.enabled = false;
 					clone.rigidbody.isKinematic = true;
 					CoinStatus cs = clone.GetComponent ("CoinStatus") as CoinStatus;

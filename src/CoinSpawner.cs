@@ -31,8 +31,7 @@ public class CoinSpawner : MonoBehaviour {
 		// also reports as a mouse release, the touch branch fires instead.
 		if(Input.touchCount==0 && Input.GetMouseButtonUp(0)){
 			myStatus.coinCount -= 1;
-			Transform sushi;
-			sushi = Instantiate( coin, coinStartPosL, Quaternion.AngleAxis(90, Vector3.left) ) as Transform;
+			Transform sushi = Instantiate( coin, coinStartPosL, Quaternion.AngleAxis(90, Vector3.left) ) as Transform;
 			// A fixed direction, pushed with the default force mode instead of Acceleration.
 			Vector3 forceV = new Vector3(0.2f, 0, 1);
 			sushi.rigidbody.AddForce( forceV * coinForce);

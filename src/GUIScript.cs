@@ -176,7 +176,6 @@ public class GUIScript : MonoBehaviour {
 			yield break;
 		}
 		
-		string appID = linkParams[0];
 		string appName = linkParams[1];
 		appLink = linkParams[2]; 
 		

@@ -94,7 +94,7 @@ public class GUIScript : MonoBehaviour {
 		float targetaspect = 1.6f;
 			
 		//ウィンドウのアスペクト比を計算
-		float windowaspect = (float)Screen.width / (float)Screen.height;
+		float windowaspect = (float)Screen.width / Screen.height;
 		
 		//現在のアスペクト比と、ターゲットのアスペクト比の係数を出す
 		float scaleheight = windowaspect / targetaspect;
@@ -132,12 +132,12 @@ public class GUIScript : MonoBehaviour {
 		
 
 		//Gui表示スケール設定
-		float fixedAspect = (float)Screen.width / defaultDisplayWidth;
+		float fixedAspect = Screen.width / defaultDisplayWidth;
 
 		// Takes the smaller of the two axis ratios so the whole 800x500 layout fits. Example: at
 		// 1920x1080 the ratios are 2.4 and 2.16, so 2.16 is used.
-		if ( fixedAspect > (float)Screen.height / defaultDisplayHeight ) {
-			fixedAspect = (float)Screen.height / defaultDisplayHeight;
+		if ( fixedAspect > Screen.height / defaultDisplayHeight ) {
+			fixedAspect = Screen.height / defaultDisplayHeight;
 		}
 		
 		displayScale.x = displayScale.y = fixedAspect;

@@ -24,7 +24,7 @@ public class GUIScript_Title : MonoBehaviour {
 		float targetaspect = 1.6f;
 			
 		//ウィンドウのアスペクト比を計算
-		float windowaspect = (float)Screen.width / (float)Screen.height;
+		float windowaspect = (float)Screen.width / Screen.height;
 		
 		//現在のアスペクト比と、ターゲットのアスペクト比の係数を出す
 		float scaleheight = windowaspect / targetaspect;
@@ -58,11 +58,11 @@ public class GUIScript_Title : MonoBehaviour {
 		
 
 		//Gui表示スケール設定
-		float fixedAspect = (float)Screen.width / defaultDisplayWidth;
+		float fixedAspect = Screen.width / defaultDisplayWidth;
 
 		// Takes the smaller axis ratio so the 800x500 layout fits the whole screen.
-		if ( fixedAspect > (float)Screen.height / defaultDisplayHeight ) {
-			fixedAspect = (float)Screen.height / defaultDisplayHeight;
+		if ( fixedAspect > Screen.height / defaultDisplayHeight ) {
+			fixedAspect = Screen.height / defaultDisplayHeight;
 		}
 		
 		displayScale.x = displayScale.y = fixedAspect;

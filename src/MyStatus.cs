@@ -389,7 +389,7 @@ public class MyStatus : MonoBehaviour
 			expGauge.transform.localPosition = new Vector3(0.0f,0.6f*(1-myExp/nextMyLvExp),expGauge.transform.localPosition.z);
 		
 		//自分の最大所有数から割り当てた比にゲージの全体値を合わせる
-		syariObj.transform.localPosition = new Vector3(0.0f,0.0f,-26.8f + 12.0f * ((float) coinCount / (float) myCoinMax));
+		syariObj.transform.localPosition = new Vector3(0.0f,0.0f,-26.8f + 12.0f * ((float) coinCount / myCoinMax));
 		
 		//コイン加算エフェクトの消去タイマー処理
 		if(chargeEffectTime > 0.0f)

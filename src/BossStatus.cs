@@ -51,8 +51,8 @@ public class BossStatus : MonoBehaviour {
 			//体力変更
 			int i = (maxHp-nowHp)/subBonus;
 			// i is the number of pieces broken off, one per subBonus damage; each one not yet
-			// swapped is swapped, up to the 18 meats entries.
-			while(prevDamageCount != i && prevDamageCount<18){
+			// swapped is swapped, up to the number of meats.
+			while(prevDamageCount != i && prevDamageCount<meats.Length){
 				// Child names count from 1 and meats from 0, so child N is swapped for meats[N-1]
 				// at the same pose.
 				string s = "BossPiecePrefab" + (prevDamageCount+1);

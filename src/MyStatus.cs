@@ -99,7 +99,7 @@ public class MyStatus : MonoBehaviour
 	/// </summary>
 	bool isGaugeEffect = false;
 	/// <summary>
-	/// Not assigned in the shown code.
+	/// Never assigned or read.
 	/// </summary>
 	float expMaxPos;
 	/// <summary>
